@@ -1,0 +1,6 @@
+// Stand-in for the device's vibration motor: prints one line for each call.
+public static class Vibration {
+	public static void Vibrate(long milliseconds) {
+		System.Console.WriteLine("[vibrate] " + milliseconds + " ms");
+	}
+}
