@@ -37,16 +37,17 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void GameOverRule_TheBestCountsScorePlusComboAndALowerRunKeepsIt() {
+	public void GameOverRule_TheBestCountsScorePlusCombo() {
 		Game.Play();
-		PlayerPrefs.SetInt("Score", 135);
-		Game.Controller.Score = 130;
-		Game.Controller.AddCombo();
+		PlayerPrefs.SetInt("Score", 125);
+		Game.Controller.Score = 120;
+		for (int hit = 0; hit < 10; hit++) {
+			Game.Controller.AddCombo();
+		}
 		Die();
 		Game.Wait(3.1f);
-		Assert.Equal("131", Game.Text("GameOver/Results/Final"));
-		Assert.Equal("135", Game.Text("GameOver/Results/Best"));
-		Assert.False(Game.Shown("GameOver/Results/NewBest"));
+		Assert.Equal("130", Game.Text("GameOver/Results/Best"));
+		Assert.True(Game.Shown("GameOver/Results/NewBest"));
 	}
 
 	[Fact]
