@@ -85,6 +85,24 @@ public class FightTests {
 	}
 
 	[Fact]
+	public void EnemyRule_LootIsACoinWorthOneToFourGoldOrMeatWorthTenHp() {
+		Game.Play();
+		Mod[] mods = Enumerable.Range(0, 100).Select(i => Game.Enemy(2, 5)).ToArray();
+		Game.Wait(0.02f);
+		Game.Player.PlayerHP = 10;
+		foreach (Mod mod in mods) {
+			mod.ModHurt(1);
+		}
+		Transform[] all = (Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform));
+		int coins = all.Count(t => t.name == "Coin(Clone)"), meat = all.Count(t => t.name == "Meat(Clone)");
+		Assert.InRange(coins, 5, 30);
+		Assert.InRange(PlayerPrefs.GetInt("Gold"), coins, 4 * coins);
+		Assert.InRange(meat, 1, coins - 1);
+		Assert.Equal(10 + 10 * meat, Game.Player.PlayerHP);
+		Assert.Equal(100, Game.Controller.Score);
+	}
+
+	[Fact]
 	public void EnemyRule_ABossThatLandsAHitRisesAndVanishes() {
 		Game.Play();
 		Mod boss = Game.Enemy(-1, 1.5f);
@@ -101,7 +119,8 @@ public class FightTests {
 		Mod near = Game.Enemy(2, -2), far = Game.Enemy(2, -2.4f);
 		Game.Wait(0.02f);
 		Game.Click("PunchLeft");
-		Game.WaitUntil(() => near.isDead, 1);
+		Game.WaitUntil(() => near.isDead, 0.3f);
+		Assert.True(Game.Player.transform.position.x < -0.3f);
 		Assert.False(far.isDead);
 		Assert.Equal(3f, Game.Player.PlayerMP);
 		Assert.True(Time.timeScale < 1);
