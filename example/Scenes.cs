@@ -169,13 +169,6 @@ public static class Scenes {
 		};
 		GameObject switcher = enemy("Switcher", 2, 2.5f, true, false), runner = enemy("Runner", 1, 3, false, false), walker = enemy("Walker", 1, 2, false, false);
 
-		SpawnMod spawnMod = Add<SpawnMod>("SpawnMod");
-		spawnMod.ObstaclePrefabList = new[] { switcher, runner, walker };
-		spawnMod.BossPrefabList = new[] { enemy("Boss", 3, 1.5f, false, true) };
-		spawnMod.SpawnPositionList = new[] { new Vector3(-9, 0, 0), new Vector3(9, 0, 0), new Vector3(-11, 0, 0), new Vector3(11, 0, 0) };
-		spawnMod.maxSpawnObstacle = 6;
-		spawnMod.Obstacle = new List<GameObject>();
-
 		// Always on screen: score, wave, gold and the bars' numbers.
 		GameObject hud = Make("HUD");
 		GameObject inGame = Make("InGameCanvas");
@@ -210,6 +203,14 @@ public static class Scenes {
 		fighter.FightGoodEffect = Prefab("FightGood", "FightEffect");
 		fighter.FightBadEffect = Prefab("FightBad", "FightEffect");
 		fighter.TransformEffect = Prefab("TransformEffect");
+
+		// Built after the fighter, so that its Update runs before SpawnMod's.
+		SpawnMod spawnMod = Add<SpawnMod>("SpawnMod");
+		spawnMod.ObstaclePrefabList = new[] { switcher, runner, walker };
+		spawnMod.BossPrefabList = new[] { enemy("Boss", 3, 1.5f, false, true) };
+		spawnMod.SpawnPositionList = new[] { new Vector3(-9, 0, 0), new Vector3(9, 0, 0), new Vector3(-11, 0, 0), new Vector3(11, 0, 0) };
+		spawnMod.maxSpawnObstacle = 6;
+		spawnMod.Obstacle = new List<GameObject>();
 
 		GameController game = Add<GameController>("GameController");
 		game.Player = player.transform;

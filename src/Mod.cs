@@ -146,7 +146,7 @@ public class Mod : MonoBehaviour {
 				dieuKhienAnimation.SetTrigger("isFight");
 				// Roll gives 0.0 to 99.9 in tenths. With BlockPercent stored as 25, roughly a
 				// quarter of strikes are blocked by the companion and kill this enemy instead.
-				if(Random.Range(0,1000)/10f <= PlayerPrefs.GetFloat("BlockPercent")){
+				if(Random.Range(0,1000)/10f < PlayerPrefs.GetFloat("BlockPercent")){
 					Debug.Log("(float)(Random.Range(0,1000))/10="+(float)(Random.Range(0,1000))/10f+"------BlockPercent Of DeTu:"+PlayerPrefs.GetFloat("BlockPercent"));
 					ModDie(false);
 					DeTu dtu = FindObjectOfType(typeof(DeTu)) as DeTu;

@@ -159,6 +159,13 @@ public class FightTests {
 		GameObject kameha = GameObject.FindGameObjectsWithTag("SkillKameha")[0];
 		Assert.Equal(-1f, kameha.transform.localScale.x);
 		Game.WaitUntil(() => !kameha, 2);
+		SpawnMod spawn = Game.Find<SpawnMod>();
+		int spawned = spawn.countSpawned;
+		Game.Player.AddMP(60);
+		Game.WaitUntil(() => spawn.countSpawned > spawned, 2);
+		Mod fresh = Newest(spawn);
+		Game.Click(fresh.transform.position.x > 0 ? "KamehaRight" : "KamehaLeft");
+		Assert.True(fresh.isDead);
 	}
 
 	[Fact]
@@ -213,6 +220,7 @@ public class FightTests {
 		Assert.Equal(0f, Game.At("Player/HPBar").transform.localScale.x);
 		Game.Wait(0.5f);
 		Assert.InRange(Game.Player.transform.position.y, -0.2f, -0.01f);
+		Assert.Single(Game.Output.Split('\n'), line => line.StartsWith("[sound] soundPunch"));
 	}
 
 	[Fact]

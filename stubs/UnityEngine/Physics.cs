@@ -18,6 +18,20 @@ namespace UnityEngine {
 			return Math.Abs(d.x) < HalfSize.x + other.HalfSize.x && Math.Abs(d.y) < HalfSize.y + other.HalfSize.y;
 		}
 
+		/// <summary>
+		/// Where this collider's body, moved from the position given into the other collider, rests
+		/// touching it: on the axis it came in along, or where it was if it already overlapped.
+		/// </summary>
+		internal Vector3 RestAgainst(Collider2D other, Vector3 from) {
+			Vector2 reach = HalfSize + other.HalfSize, d = (Vector2)from + offset - other.Center;
+			if (Math.Abs(d.y) >= reach.y) {
+				from.y = other.Center.y + Math.Sign(d.y) * reach.y - offset.y;
+			} else if (Math.Abs(d.x) >= reach.x) {
+				from.x = other.Center.x + Math.Sign(d.x) * reach.x - offset.x;
+			}
+			return from;
+		}
+
 		internal float DistanceTo(Vector2 point) {
 			float dx = Math.Max(Math.Abs(point.x - Center.x) - HalfSize.x, 0), dy = Math.Max(Math.Abs(point.y - Center.y) - HalfSize.y, 0);
 			return (float)Math.Sqrt(dx * dx + dy * dy);
@@ -59,7 +73,8 @@ namespace UnityEngine {
 		/// <summary>
 		/// Moves the bodies, then sends OnTriggerEnter2D, OnTriggerStay2D and OnTriggerExit2D for
 		/// overlaps where either collider is a trigger, and OnCollisionEnter2D where neither is; a
-		/// body that runs into a solid collider with no body of its own stops where it was.
+		/// body that runs into a solid collider with no body of its own stops touching it, so that
+		/// while it rests there it stays in contact: one landing, one OnCollisionEnter2D.
 		/// </summary>
 		internal static void Step(float dt) {
 			Dictionary<Rigidbody2D, Vector3> before = new Dictionary<Rigidbody2D, Vector3>();
@@ -94,7 +109,7 @@ namespace UnityEngine {
 					Rigidbody2D bodyA = a.GetComponent<Rigidbody2D>(), bodyB = b.GetComponent<Rigidbody2D>();
 					Rigidbody2D moving = bodyA == null ? bodyB : bodyB == null ? bodyA : null;
 					if (moving != null && before.ContainsKey(moving)) {
-						moving.transform.position = before[moving];
+						moving.transform.position = (moving == bodyA ? a : b).RestAgainst(moving == bodyA ? b : a, before[moving]);
 						moving.velocity = Vector2.zero;
 					}
 				}
