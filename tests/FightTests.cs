@@ -159,11 +159,8 @@ public class FightTests {
 		GameObject kameha = GameObject.FindGameObjectsWithTag("SkillKameha")[0];
 		Assert.Equal(-1f, kameha.transform.localScale.x);
 		Game.WaitUntil(() => !kameha, 2);
-		SpawnMod spawn = Game.Find<SpawnMod>();
-		int spawned = spawn.countSpawned;
 		Game.Player.AddMP(60);
-		Game.WaitUntil(() => spawn.countSpawned > spawned, 2);
-		Mod fresh = Newest(spawn);
+		Mod fresh = SpawnAt(Game.Controller.Score);
 		Game.Click(fresh.transform.position.x > 0 ? "KamehaRight" : "KamehaLeft");
 		Assert.True(fresh.isDead);
 	}
