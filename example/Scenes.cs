@@ -336,6 +336,7 @@ public static class Scenes {
 	}
 
 	static void Shop() {
+		Make("GoogleAnalytics").AddComponent<GoogleAnalytics>();
 		StoreController store = Add<StoreController>("StoreController");
 		Transform t = store.transform;
 		store.GoldNumber = Label("Gold", t);
