@@ -7,8 +7,8 @@ using System.Collections;
 /// </summary>
 public class Mod : MonoBehaviour {
 	private float Speed;
-	public float MinSpeed = -8f;
-	public float MaxSpeed = -12f;
+	public float MinSpeed = 8f;
+	public float MaxSpeed = 12f;
 	private GameController gameController;
 	private PlayerBehaviour playerBehaviour;
 	private GuideCTL guideCTL;
@@ -44,8 +44,8 @@ public class Mod : MonoBehaviour {
 		dieuKhienAnimation = gameObject.GetComponent<Animator>();
 		startLocalScale = transform.localScale.x;
 
-		// Speed is negative, so MoveTowards steps away from its target by |Speed|. Adding to both
-		// bounds shrinks that magnitude, e.g. above 1500 with defaults the range is -3 to -7.
+		// Adding to both bounds speeds the enemy up as the score grows, e.g. above 1500 with defaults
+		// the range is 13 to 17.
 		if(gameController.Score <= 50)
 		{
 			Speed = Random.Range(MinSpeed,MaxSpeed);

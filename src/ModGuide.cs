@@ -7,8 +7,8 @@ using System.Collections;
 /// </summary>
 public class ModGuide : MonoBehaviour {
 	private float Speed;
-	public float MinSpeed = -8f;
-	public float MaxSpeed = -12f;
+	public float MinSpeed = 8f;
+	public float MaxSpeed = 12f;
 	private GameController gameController;
 	private PlayerBehaviour playerBehaviour;
 	private GuideCTL guideCTL;
@@ -47,8 +47,7 @@ public class ModGuide : MonoBehaviour {
 		dieuKhienAnimation = gameObject.GetComponent<Animator>();
 		startLocalScale = transform.localScale.x;
 		
-			// Speed is negative with the defaults, so each step moves away from the player by 8 to
-			// 12 units per second.
+			// With the defaults each step moves toward the player by 8 to 12 units per second.
 			Speed = Random.Range(MinSpeed,MaxSpeed);
 		startLocalScale = 1.5f;
 		
@@ -85,11 +84,9 @@ public class ModGuide : MonoBehaviour {
 			dieuKhienAnimation.SetBool("isDie",false);
 			
 			
-			// Unlike the main enemy, isNextToPlayer is never cleared here, so after one contact it
-			// stays eligible to strike even after a push.
 			if(Vector3.Distance(transform.position,playerBehaviour.transform.position) > 1.3f)
 			{
-
+				isNextToPlayer = false;
 				transform.position = Vector3.MoveTowards(transform.position, playerBehaviour.transform.position, Speed* Time.deltaTime);
 				
 			}else{

@@ -402,9 +402,10 @@ public class PlayerBehaviour : MonoBehaviour {
 		// Stopping the dash here ends the attack on the next frame.
 		MoveToPosition=transform.position;
 		// Damage is reduced by the defense built up through AbortHP. For example, a 10 HP hit with
-		// 3 defense removes 7 HP. If the defense exceeds the hit, the result is negative and
-		// raises PlayerHP.
-		PlayerHP-=HPHurt - itemAbortHP;
+		// 3 defense removes 7 HP. A defense at or above the hit removes nothing.
+		if(HPHurt>itemAbortHP){
+			PlayerHP-=HPHurt - itemAbortHP;
+		}
 		gameController.EndCombo();
 		SoundController.PlaySound(soundsGame.hurt);
 		
@@ -704,7 +705,8 @@ private void FindTargets()
 	void OnTriggerStay2D(Collider2D collider){
 				// No contact damage is dealt in game over, the tutorial or the boss duel.
 				if(gameController.GetCurrentState()==GameStates.GAMEOVER || gameController.GetCurrentState()==GameStates.TUTORIAL || gameController.GetCurrentState()==GameStates.BOSSFIGHT){ return; }
-		if(collider.gameObject.tag=="Mod" && isAttacking && !collider.gameObject.GetComponent<Mod>().isDead && !collider.gameObject.GetComponent<Mod>().isBoss){
+		if(collider.gameObject.tag=="Mod" && isAttacking && !collider.gameObject.GetComponent<Mod>().isDead && !collider.gameObject.GetComponent<Mod>().isBoss
+			&& (isFaceLeft && collider.transform.position.x<=transform.position.x || isFaceRight && collider.transform.position.x>=transform.position.x)){
 			isGoodPunch=true;
 			Punch();
 			// A hit counts only once per dash. Clearing the facing flag blocks further hits from

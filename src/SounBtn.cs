@@ -28,7 +28,7 @@ public class SounBtn : MonoBehaviour {
 				}
 				else if (AudioListener.volume != 0)
 				{
-                    AudioListener.volume = 100f;
+                    AudioListener.volume = 1f;
                     GetComponent<AudioSource>().Play();
 				}
             }

@@ -144,6 +144,17 @@ public class FightTests {
 	}
 
 	[Fact]
+	public void PunchRule_AnEnemyBehindOrASecondInContactNeitherStopsTheDashNorGivesMp() {
+		Game.Play();
+		Mod behind = Game.Enemy(2, 1.4f), ahead = Game.Enemy(2, -3), beside = Game.Enemy(2, -3);
+		Game.Wait(0.02f);
+		Game.Click("PunchLeft");
+		Game.WaitUntil(() => ahead.isDead || beside.isDead, 0.5f);
+		Assert.False(behind.isDead);
+		Assert.Equal(3f, Game.Player.PlayerMP);
+	}
+
+	[Fact]
 	public void Skills_KamehaHurtsEnemiesInFrontPushesBackThoseBehindAndVanishes() {
 		Game.Play();
 		Game.Wait(1.1f);
@@ -211,6 +222,9 @@ public class FightTests {
 		Game.Wait(0.02f);
 		Assert.Equal("93.0", Game.Text("HUD/HP"));
 		Assert.Equal(0.93f, Game.At("Player/HPBar").transform.localScale.x, 3);
+		Game.Player.AbortHP(20);
+		Game.Player.PlayerHurt(10);
+		Assert.Equal(93f, Game.Player.PlayerHP);
 		Game.Player.PlayerHurt(200);
 		Assert.True(Game.Player.isDead);
 		Assert.Equal(GameStates.GAMEOVER, Game.State);

@@ -131,6 +131,7 @@ public class MenuTests {
 		EngineHost.PressMouse(0, new Vector3(736, 432, 0));
 		Game.Wait(0.02f);
 		Assert.Contains("[sound] button", Game.Output);
+		Assert.Equal(1f, AudioListener.volume);
 		AudioListener.volume = 0;
 		EngineHost.PressMouse(0, new Vector3(736, 432, 0));
 		Game.Wait(0.02f);
