@@ -20,7 +20,7 @@ public class SpawnMod : MonoBehaviour {
 
 	GameController gameController;
 	PlayerBehaviour playerBehaviour;
-	int y;
+	int prefabIndex;
 	float currentRateSpawn;
 	public int countSpawned;
 	int countN;
@@ -34,11 +34,11 @@ public class SpawnMod : MonoBehaviour {
 		// gives 0,1,2,0,1, all inactive.
 		for (int i = 0; i < maxSpawnObstacle; i++)
 		{
-			GameObject aObstacle = Instantiate(ObstaclePrefabList[y]) as GameObject;
-			y++;
-			if(y > (ObstaclePrefabList.Length-1))
+			GameObject aObstacle = Instantiate(ObstaclePrefabList[prefabIndex]) as GameObject;
+			prefabIndex++;
+			if(prefabIndex > (ObstaclePrefabList.Length-1))
 			{
-				y = 0;
+				prefabIndex = 0;
 			}
 
 			Obstacle.Add(aObstacle);

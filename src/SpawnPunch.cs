@@ -20,7 +20,7 @@ public class SpawnPunch : MonoBehaviour
 	public List<GameObject> Obstacle;
 	int spawnObjectsNumber = 6; 
 	
-	int y;
+	int prefabIndex;
 	
 	int countNumberSpawn;
 	int countNumberSpawnLeft;
@@ -35,12 +35,12 @@ public class SpawnPunch : MonoBehaviour
 		punchCheck = (FindObjectOfType(typeof(PunchCheck))as PunchCheck);
 		for (int i = 0; i < maxSpawnObstacle; i++)
 		{
-			GameObject aObstacle = Instantiate(ObstaclePrefabList[y]) as GameObject;
+			GameObject aObstacle = Instantiate(ObstaclePrefabList[prefabIndex]) as GameObject;
 			aObstacle.transform.parent = ParentObject;
-			y++;
-			if(y > (ObstaclePrefabList.Length-1))
+			prefabIndex++;
+			if(prefabIndex > (ObstaclePrefabList.Length-1))
 			{
-				y = 0;
+				prefabIndex = 0;
 			}
 			Obstacle.Add(aObstacle);
 			aObstacle.SetActive(false);
