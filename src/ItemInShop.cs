@@ -49,7 +49,6 @@ public class ItemInShop : MonoBehaviour {
       BuyBtn.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (() => {
         FreeItem ();
       });
-      Price = 0;
     } else {
       Price = int.Parse(PriceText.GetComponent<UnityEngine.UI.Text> ().text);
       BuyBtn.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (() => {

@@ -147,7 +147,7 @@ public class Mod : MonoBehaviour {
 				// Roll gives 0.0 to 99.9 in tenths. With BlockPercent stored as 25, roughly a
 				// quarter of strikes are blocked by the companion and kill this enemy instead.
 				if(Random.Range(0,1000)/10f < PlayerPrefs.GetFloat("BlockPercent")){
-					Debug.Log("(float)(Random.Range(0,1000))/10="+(float)(Random.Range(0,1000))/10f+"------BlockPercent Of DeTu:"+PlayerPrefs.GetFloat("BlockPercent"));
+					Debug.Log("(float)(Random.Range(0,1000))/10="+Random.Range(0,1000)/10f+"------BlockPercent Of DeTu:"+PlayerPrefs.GetFloat("BlockPercent"));
 					ModDie(false);
 					DeTu dtu = FindObjectOfType(typeof(DeTu)) as DeTu;
 					dtu.ProtectPlayer(gameObject);
@@ -155,7 +155,7 @@ public class Mod : MonoBehaviour {
 						Invoke("GoToTryAgain",1);
 					}
 				}else{
-					Debug.Log("(float)(Random.Range(0,1000))/10="+(float)(Random.Range(0,1000))/10f+"----randomHPToUseFreeBlock:"+PlayerPrefs.GetInt("randomHPToUseFreeBlock")+"------BlockPercent Of DeTu:"+PlayerPrefs.GetFloat("BlockPercent"));
+					Debug.Log("(float)(Random.Range(0,1000))/10="+Random.Range(0,1000)/10f+"----randomHPToUseFreeBlock:"+PlayerPrefs.GetInt("randomHPToUseFreeBlock")+"------BlockPercent Of DeTu:"+PlayerPrefs.GetFloat("BlockPercent"));
 					
 					// A free block is spent once, only when the player's HP is below the stored
 					// threshold and a companion is selected. The flag is cleared to 0 after use.
