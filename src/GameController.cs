@@ -370,7 +370,7 @@ public class GameController : MonoBehaviour {
   /// happens once.
   /// </summary>
   public void StartGame() {
-    //neu human choi lan đầu tiên sẽ tiến hành režorn Guide.
+    //nếu người chơi chơi lần đầu tiên sẽ vào Guide.
     if (!PlayerPrefs.HasKey ("FirstTimeDownload")) {
       GoToGuide();
     } else {

@@ -103,7 +103,7 @@ public class ItemInShop : MonoBehaviour {
     storeController.LikeBoxShowToGetFreeChar (IDNumber);
   }
 
-  //SelectItem mỗi lần click để hiển thị dấu ch6n lên c6c item, c6c item C3 mua đều như
+  //SelectItem mỗi lần click để hiển thị dấu chọn lên các item, các item đã mua đều chọn được
   public void SelectItem() {
     // Only owned items can be selected; one selection is kept per group.
     if (PlayerPrefs.GetString (IDNumber) == "true" && GroupType == "GroupEnergy") {
